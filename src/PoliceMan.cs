@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Parse;
+using Spine.Unity;
 
 /// <summary>
 /// Player controller: reads CFInput each frame, moves through the Rigidbody, and drives Spine
