@@ -182,7 +182,6 @@ public static class LevelScene
 		ui.coinEarnTextClear = global::Build.Text("coinEarnTextClear", ui.levelClear, "0");
 		ui.gemEarnTextClear = global::Build.Text("gemEarnTextClear", ui.levelClear, "0");
 		ui.zoombiesKilledTextClear = global::Build.Text("zoombiesKilledTextClear", ui.levelClear, "0");
-		global::Build.Text("tapToContinue", ui.levelClear, "Tap to continue").gameObject.AddComponent<UIPingPongMove>();
 
 		ui.pauseObj = global::Build.Obj("pauseObj", root);
 		ui.saveMe = global::Build.Obj("saveMe", root);

@@ -49,6 +49,7 @@ public static class MapScene
 		map.freeCoinNumberObj = global::Build.Obj("freeCoinNumberObj", canvas);
 		map.freeCoinNumber = global::Build.Text("freeCoinNumber", map.freeCoinNumberObj);
 		map.spinNumberObj = global::Build.Obj("spinNumberObj", canvas);
+		map.spinNumberObj.AddComponent<UIPingPongMove>();
 		map.spinNumber = global::Build.Text("spinNumber", map.spinNumberObj);
 		map.freeWatchNumberObj = global::Build.Obj("freeWatchNumberObj", canvas);
 

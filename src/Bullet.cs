@@ -86,7 +86,7 @@ public class Bullet : MonoBehaviour {
 	}
 
 	void OnTriggerEnter (Collider col) {
-		// A zombie hit only removes the bullet. The damage value is merely stored in this class.
+		// A zombie hit removes the bullet; the zombie reads the damage from this class.
 		if(col.transform.tag == "Zoombie") {
 			if (!isShotgunBullet) {
 		    Destroy(transform.parent.gameObject);

@@ -12,7 +12,9 @@ public class PushBehaviour : MonoBehaviour
     /// </summary>
     void Awake()
     {
-        ParsePush.ParsePushNotificationReceived += delegate(object sender, ParsePushNotificationEventArgs args)
+        // The handler is kept in vm so a Map loaded again replaces it instead of adding another.
+        ParsePush.ParsePushNotificationReceived -= vm;
+        ParsePush.ParsePushNotificationReceived += vm = delegate(object sender, ParsePushNotificationEventArgs args)
         {
             var ParsePushUnityHelper = new AndroidJavaClass("com.parse.ParsePushUnityHelper");
             var UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");

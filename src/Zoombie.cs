@@ -23,6 +23,7 @@ public class Zoombie : MonoBehaviour
     void Start()
     {
         policeman = GameObject.FindGameObjectWithTag("Policeman");
+        attackTimer = coolDownAttack;
     }
 
     // Update is called once per frame
@@ -81,7 +82,7 @@ public class Zoombie : MonoBehaviour
             {
                 Explode();
             }
-            else
+            else if (attackTimer >= coolDownAttack)
             {
                 Attack(col.gameObject);
             }
