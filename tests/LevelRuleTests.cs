@@ -8,15 +8,10 @@ using Xunit;
 /// </summary>
 public class LevelRuleTests
 {
-	static UIManager UI
-	{
-		get { return LevelTests.UI; }
-	}
-
 	[Fact]
 	public void AZombiesHitIsHalvedByShieldOneAndBlockedByShieldTwo()
 	{
-		PoliceMan policeman = LevelTests.Level("MapStreet1", "ItemEquip0", 3, "ItemTotal2", 1, "ItemEquip1", 4, "ItemTotal3", 1);
+		PoliceMan policeman = Play.Level("MapStreet1", "ItemEquip0", 3, "ItemTotal2", 1, "ItemEquip1", 4, "ItemTotal3", 1);
 		GameObject zombie = Play.Find<ZoombieGenerate>().ZoombieList[0];
 		Object.Instantiate(zombie, policeman.transform.position + new Vector3(0.5f, 0f, 0f), Quaternion.identity);
 		Play.Do("wait 0.1");
@@ -31,18 +26,18 @@ public class LevelRuleTests
 	[Fact]
 	public void AReviveForGemsTakesFiveAndWithFewerNothingHappens()
 	{
-		PoliceMan policeman = LevelTests.Level("MapStreet1", "Gem", 9);
-		LevelTests.DieWaiting();
-		Assert.True(UI.saveMeWithGem.activeSelf);
+		PoliceMan policeman = Play.Level("MapStreet1", "Gem", 9);
+		Play.DieWaiting();
+		Assert.True(Play.UI.saveMeWithGem.activeSelf);
 		Play.Do("UIManager.StartReborn");
 		Assert.Equal(4, PlayerPrefs.GetInt("Gem"));
-		Assert.False(UI.saveMe.activeSelf);
+		Assert.False(Play.UI.saveMe.activeSelf);
 		Assert.Equal(1f, Time.timeScale);
 
-		LevelTests.DieWaiting();
+		Play.DieWaiting();
 		Play.Do("UIManager.StartReborn", "wait 1");
 		Assert.Equal(4, PlayerPrefs.GetInt("Gem"));
-		Assert.True(UI.saveMe.activeSelf);
+		Assert.True(Play.UI.saveMe.activeSelf);
 		Assert.Equal(0f, Time.timeScale);
 		Assert.True(policeman.life <= 0f);
 	}
@@ -50,7 +45,7 @@ public class LevelRuleTests
 	[Fact]
 	public void InstantItemsAlwaysApplyTimedOnesWaitForTheirTimer()
 	{
-		LevelTests.Level("MapStreet1", "ItemEquip0", 5, "ItemTotal4", 2, "ItemEquip1", 1, "ItemTotal0", 2);
+		Play.Level("MapStreet1", "ItemEquip0", 5, "ItemTotal4", 2, "ItemEquip1", 1, "ItemTotal0", 2);
 		Play.Do("UIManager.UseItem 0", "wait 1", "UIManager.UseItem 0");
 		Assert.Equal("1", Play.Text("itemTotal0"));
 		Assert.Equal(1, PlayerPrefs.GetInt("ItemTotal4"));
@@ -65,7 +60,7 @@ public class LevelRuleTests
 	[Fact]
 	public void AZombieHitsAtMostOncePerCooldownEvenWhenContactBreaks()
 	{
-		PoliceMan policeman = LevelTests.Level("MapStreet1");
+		PoliceMan policeman = Play.Level("MapStreet1");
 		GameObject zombie = Play.Find<ZoombieGenerate>().ZoombieList[0];
 		Object.Instantiate(zombie, policeman.transform.position + new Vector3(0.9f, 0f, 0f), Quaternion.identity);
 		Play.Do("wait 0.1");
@@ -77,7 +72,7 @@ public class LevelRuleTests
 	[Fact]
 	public void ReloadingAddsEachEquippedGunsAmmunitionToItsOwnSlot()
 	{
-		LevelTests.Level("MapStreet1", "Equip2", 2, "Equip3", 9, "ItemEquip0", 7, "ItemTotal6", 1);
+		Play.Level("MapStreet1", "Equip2", 2, "Equip3", 9, "ItemEquip0", 7, "ItemTotal6", 1);
 		Play.Do("wait 0.5", "CFInput.Press Fire1", "CFInput.Release Fire1");
 		Play.Do("CFInput.Press SwapWeapon", "wait 0.2", "CFInput.Press Fire1", "CFInput.Release Fire1");
 		Play.Do("CFInput.Press SwapWeapon", "wait 0.5", "CFInput.Press Fire1");
@@ -94,20 +89,20 @@ public class LevelRuleTests
 	[Fact]
 	public void TenKillsClearLevelOneAfterTheDelayWithTheBonusOfItsLevel()
 	{
-		PoliceMan policeman = LevelTests.Level("MapStreet1", "StreetLevel", 6, "Equip1", 8, "ItemEquip0", 4, "ItemTotal3", 1);
+		PoliceMan policeman = Play.Level("MapStreet1", "StreetLevel", 6, "Equip1", 8, "ItemEquip0", 4, "ItemTotal3", 1);
 		Play.Do("UIManager.UseItem 0", "CFInput.Press SwapWeapon", "CFInput.Press Fire1");
 		while (UIManager.zoombieKilled < 10 && Time.time < 60f)
 		{
 			// Turns to the nearest zombie.
-			GameObject zombie = LevelTests.All("Zoombie").OrderBy(z => Mathf.Abs(z.transform.position.x - policeman.transform.position.x)).FirstOrDefault();
+			GameObject zombie = Play.All("Zoombie").OrderBy(z => Mathf.Abs(z.transform.position.x - policeman.transform.position.x)).FirstOrDefault();
 			if (zombie != null && zombie.transform.position.x < policeman.transform.position.x == policeman.isFaceRight)
 				Play.Do("CFInput.SetAxis Horizontal " + (policeman.isFaceRight ? -1 : 1), "CFInput.SetAxis Horizontal 0");
 			Play.Do("wait 0.1");
 		}
 		Play.Do("wait 2.8");
-		Assert.False(UI.levelClear.activeSelf);
+		Assert.False(Play.UI.levelClear.activeSelf);
 		Play.Do("wait 0.3");
-		Assert.True(UI.levelClear.activeSelf);
+		Assert.True(Play.UI.levelClear.activeSelf);
 		Assert.Equal(UIManager.zoombieKilled.ToString(), Play.Text("zoombiesKilledTextClear"));
 		Assert.Equal(60, PlayerPrefs.GetInt("Coin"));
 		Assert.Equal(7, PlayerPrefs.GetInt("StreetLevel"));
@@ -118,7 +113,7 @@ public class LevelRuleTests
 	{
 		GameObject[] crates = Play.Obj("map1").GetComponent<EndLevel>().items.Select(c => c.gameObject).Append(Play.Obj("woodBox")).ToArray();
 		Play.Do("CFInput.Press SwapWeapon", "CFInput.Press Fire1");
-		LevelTests.WaitFor(() => !crates.Any(c => c.activeSelf), 10f);
+		Play.WaitFor(() => !crates.Any(c => c.activeSelf), 10f);
 		Play.Do("CFInput.Release Fire1");
 		Assert.DoesNotContain(crates, c => c.activeSelf);
 	}
@@ -126,10 +121,10 @@ public class LevelRuleTests
 	[Fact]
 	public void BrokenCratesMeetTheGoalOnStreetTwo()
 	{
-		LevelTests.Level("MapStreet2", "StreetLevel", 4, "Equip1", 8);
+		Play.Level("MapStreet2", "StreetLevel", 4, "Equip1", 8);
 		BreakTheCratesAhead();
 		Play.Do("wait 3.1");
-		Assert.True(UI.levelClear.activeSelf);
+		Assert.True(Play.UI.levelClear.activeSelf);
 		Assert.Equal(20, PlayerPrefs.GetInt("Coin"));
 		Assert.Equal(5, PlayerPrefs.GetInt("StreetLevel"));
 	}

@@ -10,43 +10,10 @@ using Xunit;
 /// </summary>
 public class LevelTests
 {
-	// A saved game (PlayerPrefs key, value pairs) and the level scene loaded from it.
-	public static PoliceMan Level(string scene, params object[] prefs)
-	{
-		return Level(1, scene, prefs);
-	}
-
-	public static PoliceMan Level(int seed, string scene, params object[] prefs)
-	{
-		Play.Fresh(seed);
-		PlayerPrefs.SetString("LevelMode", scene.Substring(3).TrimEnd('1', '2').Replace("Boss", ""));
-		for (int i = 0; i + 1 < prefs.Length; i += 2)
-			PlayerPrefs.SetInt((string)prefs[i], (int)prefs[i + 1]);
-		Play.Load(scene);
-		return Play.Find<PoliceMan>();
-	}
-
-	public static UIManager UI
-	{
-		get { return Play.Find<UIManager>(); }
-	}
-
-	public static List<GameObject> All(string nameOrTag)
-	{
-		return Host.Objects.Where(go => go.activeInHierarchy && (go.name == nameOrTag || go.tag == nameOrTag)).ToList();
-	}
-
-	// Waits in steps until the condition holds, at most the given seconds.
-	public static void WaitFor(System.Func<bool> condition, float seconds)
-	{
-		for (float t = 0f; t < seconds && !condition(); t += 0.1f)
-			Play.Do("wait 0.1");
-	}
-
 	[Fact]
 	public void JoystickMovesThePolicemanWithDepthFacingAndTheCameraFollowing()
 	{
-		PoliceMan policeman = Level("MapStreet1");
+		PoliceMan policeman = Play.Level("MapStreet1");
 		Transform camera = Camera.main.transform;
 
 		Play.Do("CFInput.SetAxis Horizontal 1", "wait 1");
@@ -70,11 +37,11 @@ public class LevelTests
 	[Fact]
 	public void PistolFiresOncePerCooldownSpendingAmmoAndDropsABouncingShell()
 	{
-		Level("MapStreet1");
+		Play.Level("MapStreet1");
 		Play.Do("wait 0.5", "CFInput.Press Fire1", "CFInput.Release Fire1");
 		Assert.Equal("59", Play.Text("bulletTotal"));
-		Assert.Single(All("Bullet"));
-		GameObject shell = Assert.Single(All("cartouche"));
+		Assert.Single(Play.All("Bullet"));
+		GameObject shell = Assert.Single(Play.All("cartouche"));
 
 		Play.Do("CFInput.Press Fire1", "CFInput.Release Fire1");
 		Assert.Equal("59", Play.Text("bulletTotal"));
@@ -100,7 +67,7 @@ public class LevelTests
 	[Fact]
 	public void EachGunFiresItsProjectileWithItsCritAsDamage()
 	{
-		Level("MapStreet1", "Equip1", 9, "Equip2", 7);
+		Play.Level("MapStreet1", "Equip1", 9, "Equip2", 7);
 		Zoombie zombie = Play.Find<Zoombie>();
 
 		// A step up, out of the line of the crate ahead.
@@ -110,7 +77,7 @@ public class LevelTests
 
 		Play.Do("CFInput.Press SwapWeapon", "wait 0.5", "CFInput.Press Fire1", "CFInput.Release Fire1");
 		Assert.Equal("39", Play.Text("bulletTotal"));
-		Assert.Single(All("bulletObj2"));
+		Assert.Single(Play.All("bulletObj2"));
 		Play.Do("wait 0.4");
 		Assert.Equal(0.05f, zombie.life, 3);
 
@@ -125,14 +92,14 @@ public class LevelTests
 	[Fact]
 	public void RocketExplodesIntoABombAndTheEmptyLauncherFiresNothing()
 	{
-		Level("MapStreet1", "Equip1", 6);
+		Play.Level("MapStreet1", "Equip1", 6);
 		Zoombie zombie = Play.Find<Zoombie>();
 		Play.Do("CFInput.Press SwapWeapon", "wait 1", "CFInput.Press Fire1");
 		Assert.Equal("9", Play.Text("bulletTotal"));
-		Assert.Single(All("rocket"));
-		Assert.Empty(All("cartouche"));
+		Assert.Single(Play.All("rocket"));
+		Assert.Empty(Play.All("cartouche"));
 
-		WaitFor(() => All("bomb").Count > 0, 1f);
+		Play.WaitFor(() => Play.All("bomb").Count > 0, 1f);
 		Assert.True(zombie == null);
 		Assert.Equal(1, UIManager.zoombieKilled);
 		Play.Do("CFInput.Press Fire1");
@@ -143,16 +110,16 @@ public class LevelTests
 		Assert.Equal("0", Play.Text("bulletTotal"));
 		Play.Do("wait 1.5", "CFInput.Press Fire1");
 		Assert.Equal("0", Play.Text("bulletTotal"));
-		Assert.Empty(All("rocket"));
+		Assert.Empty(Play.All("rocket"));
 	}
 
 	[Fact]
 	public void SmashTakesTheStickAndSwingsItAtTheZombieInReach()
 	{
-		PoliceMan policeman = Level(9, "MapStreet1");
+		PoliceMan policeman = Play.Level(9, "MapStreet1");
 		Zoombie zombie = Play.Find<Zoombie>();
 		Play.Do("wait 5", "CFInput.Press Smash");
-		WaitFor(() => zombie.transform.position.x < 1.5f, 2f);
+		Play.WaitFor(() => zombie.transform.position.x < 1.5f, 2f);
 
 		Play.Do("CFInput.Press Smash", "wait 0.3");
 		Assert.Equal(0.5f, zombie.life, 3);
@@ -170,8 +137,8 @@ public class LevelTests
 	[Fact]
 	public void SwapWeaponCyclesTheEquippedGunsWithTheirIconAndAmmunition()
 	{
-		Level("MapStreet1", "Equip1", 2, "Equip3", 9);
-		Image icon = UI.gunIcon;
+		Play.Level("MapStreet1", "Equip1", 2, "Equip3", 9);
+		Image icon = Play.UI.gunIcon;
 		Play.Do("wait 0.5", "CFInput.Press Fire1");
 		Assert.Equal("UI/gun-icon0", icon.sprite.name);
 		Assert.Equal("59", Play.Text("bulletTotal"));
@@ -190,11 +157,11 @@ public class LevelTests
 	[Fact]
 	public void ZombiesSpawnBothSidesUpToTheCapWalkInHitAndDyingFreeASpawn()
 	{
-		PoliceMan policeman = Level("MapStreet1");
+		PoliceMan policeman = Play.Level("MapStreet1");
 		Dictionary<GameObject, float> spawnedAt = new Dictionary<GameObject, float>();
-		while (All("Zoombie").Count < 4 && Time.time < 20f)
+		while (Play.All("Zoombie").Count < 4 && Time.time < 20f)
 		{
-			foreach (GameObject zombie in All("Zoombie"))
+			foreach (GameObject zombie in Play.All("Zoombie"))
 			{
 				if (!spawnedAt.ContainsKey(zombie))
 					spawnedAt[zombie] = zombie.transform.position.x;
@@ -204,24 +171,24 @@ public class LevelTests
 		Assert.All(spawnedAt.Values, x => Assert.InRange(System.Math.Abs(x), 7.8f, 8f));
 		Assert.Contains(spawnedAt.Values, x => x < 0f);
 		Assert.Contains(spawnedAt.Values, x => x > 0f);
-		Assert.Contains(All("Zoombie"), z => System.Math.Abs(z.transform.position.x - policeman.transform.position.x) < 0.1f);
-		Assert.True(UI.policeman.lifeProgressBar.value < 1f);
+		Assert.Contains(Play.All("Zoombie"), z => System.Math.Abs(z.transform.position.x - policeman.transform.position.x) < 0.1f);
+		Assert.True(Play.UI.policeman.lifeProgressBar.value < 1f);
 
-		List<GameObject> before = All("Zoombie");
+		List<GameObject> before = Play.All("Zoombie");
 		Play.Do("wait 1");
-		Assert.Equal(before, All("Zoombie"));
+		Assert.Equal(before, Play.All("Zoombie"));
 		Play.Do("CFInput.Press Smash", "CFInput.Press Smash", "wait 1.1", "CFInput.Press Smash", "wait 0.2");
 		int killed = UIManager.zoombieKilled;
 		Assert.InRange(killed, 1, 4);
-		Assert.Equal(4 - killed, All("Zoombie").Count(z => before.Contains(z)));
-		WaitFor(() => All("Zoombie").Count(z => !before.Contains(z)) > 0, 4f);
-		Assert.Contains(All("Zoombie"), z => !before.Contains(z));
+		Assert.Equal(4 - killed, Play.All("Zoombie").Count(z => before.Contains(z)));
+		Play.WaitFor(() => Play.All("Zoombie").Count(z => !before.Contains(z)) > 0, 4f);
+		Assert.Contains(Play.All("Zoombie"), z => !before.Contains(z));
 	}
 
 	[Fact]
 	public void WalkingPicksUpCoinsDiamondsAndAGiftIntoTheFirstFreeSlot()
 	{
-		Level("MapStreet1");
+		Play.Level("MapStreet1");
 		Play.Do("CFInput.SetAxis Horizontal 1", "wait 7.5");
 		int coins = PlayerPrefs.GetInt("Coin");
 		Assert.InRange(coins, 5 * 4, 5 * 6);
@@ -230,15 +197,15 @@ public class LevelTests
 		Assert.Equal("2", Play.Text("gemsTotal"));
 		Assert.Equal(1, PlayerPrefs.GetInt("ItemEquip0"));
 		Assert.Equal(1, PlayerPrefs.GetInt("ItemTotal0"));
-		Assert.Equal("UI/item-icon0", UI.iconItem[0].sprite.name);
-		Assert.True(UI.iconItem[0].gameObject.activeSelf);
+		Assert.Equal("UI/item-icon0", Play.UI.iconItem[0].sprite.name);
+		Assert.True(Play.UI.iconItem[0].gameObject.activeSelf);
 		Assert.Equal("1", Play.Text("itemTotal0"));
 	}
 
 	[Fact]
 	public void GiftGoesToTheInventoryWithAMessageWhenTheSlotsAreFull()
 	{
-		Level("MapStreet1", "ItemEquip0", 2, "ItemTotal1", 1, "ItemEquip1", 3, "ItemTotal2", 1, "ItemEquip2", 4, "ItemTotal3", 1);
+		Play.Level("MapStreet1", "ItemEquip0", 2, "ItemTotal1", 1, "ItemEquip1", 3, "ItemTotal2", 1, "ItemEquip2", 4, "ItemTotal3", 1);
 		Play.Do("CFInput.SetAxis Horizontal 1", "wait 7.5");
 		Assert.Equal(1, PlayerPrefs.GetInt("Item0"));
 		Assert.Equal(1, PlayerPrefs.GetInt("ItemTotal0"));
@@ -251,77 +218,70 @@ public class LevelTests
 	[Fact]
 	public void CrateBreaksAfterFourHitsIntoACoinAndCratesAppearAhead()
 	{
-		Level("MapStreet1");
+		Play.Level("MapStreet1");
 		GameObject crate = Play.Obj("items0");
 		for (int i = 0; i < 3; i++)
 			Play.Do("wait 0.5", "CFInput.Press Fire1", "wait 0.2");
 		Assert.True(crate.activeSelf);
 		Play.Do("wait 0.5", "CFInput.Press Fire1", "wait 0.2");
 		Assert.False(crate.activeSelf);
-		GameObject coin = Assert.Single(All("coinItem"));
+		GameObject coin = Assert.Single(Play.All("coinItem"));
 		Assert.Equal(4f, coin.transform.position.x);
-		Assert.Single(All("explosion"));
+		Assert.Single(Play.All("explosion"));
 
-		Assert.Single(All("woodBox"));
+		Assert.Single(Play.All("woodBox"));
 		Play.Do("CFInput.SetAxis Horizontal 1", "wait 1.5");
 		Assert.False(coin.activeSelf);
 		Play.Do("wait 9.5");
-		Assert.Contains(All("woodBox"), box => box.transform.position.x == Play.Obj("Section2").transform.position.x + 8f);
+		Assert.Contains(Play.All("woodBox"), box => box.transform.position.x == Play.Obj("Section2").transform.position.x + 8f);
 	}
 
 	[Fact]
 	public void ItemSlotsRestoreLifeShieldAndSpeedAndTimedOnesCountDown15Seconds()
 	{
-		PoliceMan policeman = Level("MapStreet1", "ItemEquip0", 2, "ItemTotal1", 1, "ItemEquip1", 3, "ItemTotal2", 1, "ItemEquip2", 5, "ItemTotal4", 1);
+		PoliceMan policeman = Play.Level("MapStreet1", "ItemEquip0", 2, "ItemTotal1", 1, "ItemEquip1", 3, "ItemTotal2", 1, "ItemEquip2", 5, "ItemTotal4", 1);
 		Slider life = policeman.lifeProgressBar;
-		WaitFor(() => life.value < 1f, 10f);
+		Play.WaitFor(() => life.value < 1f, 10f);
 		Assert.True(life.value < 1f);
 
 		Play.Do("UIManager.UseItem 0", "UIManager.UseItem 1", "UIManager.UseItem 2");
 		Assert.Equal(1f, life.value);
-		Assert.Equal(new[] { "0", "0", "0" }, UI.itemTotal.Select(t => t.text));
+		Assert.Equal(new[] { "0", "0", "0" }, Play.UI.itemTotal.Select(t => t.text));
 		float x = policeman.transform.position.x;
 		Play.Do("CFInput.SetAxis Horizontal 1", "wait 1", "CFInput.SetAxis Horizontal 0");
 		Assert.InRange(policeman.transform.position.x - x, 4.2f, 4.4f);
 
 		Play.Do("wait 5");
-		Assert.InRange(UI.itemOverLay[1].fillAmount, 0.58f, 0.62f);
-		Assert.InRange(UI.itemOverLay[2].fillAmount, 0.58f, 0.62f);
+		Assert.InRange(Play.UI.itemOverLay[1].fillAmount, 0.58f, 0.62f);
+		Assert.InRange(Play.UI.itemOverLay[2].fillAmount, 0.58f, 0.62f);
 		// At the end the used-up slots empty.
 		Play.Do("wait 9.5");
 		Assert.Equal(0, PlayerPrefs.GetInt("ItemEquip1"));
 		Assert.Equal(0, PlayerPrefs.GetInt("ItemEquip2"));
-		Assert.False(UI.iconItem[2].gameObject.activeSelf);
+		Assert.False(Play.UI.iconItem[2].gameObject.activeSelf);
 		x = policeman.transform.position.x;
 		Play.Do("CFInput.SetAxis Horizontal 1", "wait 1");
 		Assert.InRange(policeman.transform.position.x - x, 2.8f, 2.9f);
 	}
 
-	// Stands still until the zombies have taken all his life and the revive is offered.
-	public static void DieWaiting()
-	{
-		WaitFor(() => UI != null && UI.saveMe.activeSelf, 40f);
-		Assert.True(UI.saveMe.activeSelf);
-	}
-
 	[Fact]
 	public void HitsDrainLifeAndAVideoReviveRestoresItBehindAProtectedZone()
 	{
-		PoliceMan policeman = Level("MapStreet1", "Gem", 5);
+		PoliceMan policeman = Play.Level("MapStreet1", "Gem", 5);
 		Play.Do("Supersonic.SetRewardedVideoAvailable true");
-		WaitFor(() => policeman.lifeProgressBar.value < 1f, 10f);
+		Play.WaitFor(() => policeman.lifeProgressBar.value < 1f, 10f);
 		Assert.InRange(policeman.lifeProgressBar.value, 0.1f, 0.9f);
-		DieWaiting();
+		Play.DieWaiting();
 		Assert.Equal(0f, policeman.lifeProgressBar.value);
-		Assert.True(UI.saveMeWithVideo.activeSelf);
-		Assert.False(UI.saveMeWithGem.activeSelf);
+		Assert.True(Play.UI.saveMeWithVideo.activeSelf);
+		Assert.False(Play.UI.saveMeWithGem.activeSelf);
 		Assert.Null(Play.Obj("CF-Stick-And-4-Buttons"));
 		Vector3 zombie = Play.Find<Zoombie>().transform.position;
 		Play.Do("wait 1");
 		Assert.Equal(zombie, Play.Find<Zoombie>().transform.position);
 
 		Assert.Contains("[video]", Play.Do("UIManager.StartReborn"));
-		Assert.False(UI.saveMe.activeSelf);
+		Assert.False(Play.UI.saveMe.activeSelf);
 		Assert.Equal(5, PlayerPrefs.GetInt("Gem"));
 		Assert.Equal(1f, policeman.lifeProgressBar.value);
 		Assert.NotNull(Play.Obj("CF-Stick-And-4-Buttons"));
@@ -334,17 +294,17 @@ public class LevelTests
 	[Fact]
 	public void CancellingTheReviveShowsTheFailScreenWithTheLevelsTotals()
 	{
-		Level("MapStreet1", "ZombiesKilled", 7);
+		Play.Level("MapStreet1", "ZombiesKilled", 7);
 		Play.Do("CFInput.SetAxis Vertical 1", "wait 0.2", "CFInput.SetAxis Vertical 0");
 		for (int i = 0; i < 4; i++)
 			Play.Do("wait 0.5", "CFInput.Press Fire1");
 		Play.Do("wait 0.3", "CFInput.SetAxis Vertical -1", "wait 0.2", "CFInput.SetAxis Vertical 0");
 		Play.Do("CFInput.SetAxis Horizontal 1", "wait 2.6", "CFInput.SetAxis Horizontal 0");
-		DieWaiting();
+		Play.DieWaiting();
 
 		Play.Do("UIManager.CancelReborn");
-		Assert.False(UI.saveMe.activeSelf);
-		Assert.True(UI.levelFail.activeSelf);
+		Assert.False(Play.UI.saveMe.activeSelf);
+		Assert.True(Play.UI.levelFail.activeSelf);
 		Assert.Equal("2", Play.Text("coinEarnTextFail"));
 		Assert.Equal("1", Play.Text("gemEarnTextFail"));
 		int kills = UIManager.zoombieKilled;
@@ -357,40 +317,40 @@ public class LevelTests
 	[Fact]
 	public void FireBossChasesFlinchesUnderFireAndAttacksWithItsFlameOnContact()
 	{
-		PoliceMan policeman = Level("MapStreetBoss", "StreetLevel", 3, "Equip1", 8);
+		PoliceMan policeman = Play.Level("MapStreetBoss", "StreetLevel", 3, "Equip1", 8);
 		FiringBoss boss = Play.Find<FiringBoss>();
 		Spine.AnimationState animation = boss.GetComponentInChildren<Spine.Unity.SkeletonAnimation>().state;
 		Play.Do("wait 1");
 		Assert.True(boss.transform.position.x < 5f);
 
 		Play.Do("CFInput.Press SwapWeapon", "CFInput.Press Fire1");
-		WaitFor(() => animation.GetCurrent(0).animation.name == "hit", 2f);
+		Play.WaitFor(() => animation.GetCurrent(0).animation.name == "hit", 2f);
 		Assert.Equal("hit", animation.GetCurrent(0).animation.name);
 		Assert.True(boss.lifeBar.bar.fillAmount < 1f);
 
-		WaitFor(() => boss.animatorFire.lastTrigger == "Fire", 4f);
+		Play.WaitFor(() => boss.animatorFire.lastTrigger == "Fire", 4f);
 		Assert.Equal("Fire", boss.animatorFire.lastTrigger);
 		Assert.InRange(boss.transform.position.x - policeman.transform.position.x, 1f, 1.3f);
-		WaitFor(() => policeman.lifeProgressBar.value < 1f, 3f);
+		Play.WaitFor(() => policeman.lifeProgressBar.value < 1f, 3f);
 		Assert.Equal(0.8f, policeman.lifeProgressBar.value, 3);
 	}
 
 	// Steps until the boss's life bar falls to the mark; the zombies that came in that step.
 	static List<GameObject> SummonedAt(Image bar, float mark)
 	{
-		List<GameObject> before = All("Zoombie");
+		List<GameObject> before = Play.All("Zoombie");
 		for (int i = 0; i < 100 && bar.fillAmount > mark; i++)
 		{
-			before = All("Zoombie");
+			before = Play.All("Zoombie");
 			Play.Do("wait 0.1");
 		}
-		return All("Zoombie").Where(z => !before.Contains(z)).OrderBy(z => z.transform.position.x).ToList();
+		return Play.All("Zoombie").Where(z => !before.Contains(z)).OrderBy(z => z.transform.position.x).ToList();
 	}
 
 	[Fact]
 	public void BossSummonsZombiesAt70And40PercentDiesOnceAndDropsAGiftAndDiamonds()
 	{
-		Level(4, "MapStreetBoss", "StreetLevel", 3, "Equip1", 8, "ItemEquip0", 4, "ItemTotal3", 1);
+		Play.Level(4, "MapStreetBoss", "StreetLevel", 3, "Equip1", 8, "ItemEquip0", 4, "ItemTotal3", 1);
 		FiringBoss boss = Play.Find<FiringBoss>();
 		Play.Do("UIManager.UseItem 0", "CFInput.Press SwapWeapon", "CFInput.Press Fire1");
 		foreach (float mark in new[] { 0.7f, 0.4f })
@@ -399,15 +359,15 @@ public class LevelTests
 			Assert.Equal(new[] { -8f, 12f, 13f }, x);
 		}
 
-		WaitFor(() => boss == null, 10f);
+		Play.WaitFor(() => boss == null, 10f);
 		Assert.Equal(1, PlayerPrefs.GetInt("BossesKilled"));
-		Assert.Single(All("gift2"));
-		Assert.Equal(2, All("BlueDiamond").Count(d => d.transform.position.x < 3f));
+		Assert.Single(Play.All("gift2"));
+		Assert.Equal(2, Play.All("BlueDiamond").Count(d => d.transform.position.x < 3f));
 		Play.Do("wait 1");
 		Assert.Equal(4, PlayerPrefs.GetInt("Gem"));
 		Assert.Equal(7, PlayerPrefs.GetInt("ItemEquip2"));
-		WaitFor(() => UI.levelClear.activeSelf, 3f);
-		Assert.True(UI.levelClear.activeSelf);
+		Play.WaitFor(() => Play.UI.levelClear.activeSelf, 3f);
+		Assert.True(Play.UI.levelClear.activeSelf);
 		Assert.Equal(1, PlayerPrefs.GetInt("BossesKilled"));
 		Assert.Equal(80, PlayerPrefs.GetInt("Coin"));
 		Assert.Equal(4, PlayerPrefs.GetInt("StreetLevel"));
@@ -416,12 +376,12 @@ public class LevelTests
 	[Fact]
 	public void RedDiamondsMeetTheGoalAndTheClearScreenCountsUpTheBonusThenLoadsTheNextLevel()
 	{
-		Level("MapHospital2", "HospitalLevel", 4);
+		Play.Level("MapHospital2", "HospitalLevel", 4);
 		Play.Do("CFInput.SetAxis Horizontal 1", "wait 6.6", "CFInput.SetAxis Horizontal 0");
 		Assert.Equal(3, GameManager.currentItemToDestroyOrCollect);
-		Assert.False(UI.levelClear.activeSelf);
-		WaitFor(() => UI.levelClear.activeSelf, 3.5f);
-		Assert.True(UI.levelClear.activeSelf);
+		Assert.False(Play.UI.levelClear.activeSelf);
+		Play.WaitFor(() => Play.UI.levelClear.activeSelf, 3.5f);
+		Assert.True(Play.UI.levelClear.activeSelf);
 		Assert.Equal(0f, Time.timeScale);
 		Assert.Null(Play.Obj("CF-Stick-And-4-Buttons"));
 
@@ -429,7 +389,7 @@ public class LevelTests
 		Assert.Equal(5, pickups);
 		Assert.Equal("2", Play.Text("gemEarnTextClear"));
 		Assert.Equal(UIManager.zoombieKilled.ToString(), Play.Text("zoombiesKilledTextClear"));
-		Assert.Equal("+20", Assert.Single(All("Bonus Coin")).GetComponentInChildren<Text>().text);
+		Assert.Equal("+20", Assert.Single(Play.All("Bonus Coin")).GetComponentInChildren<Text>().text);
 		Assert.InRange(int.Parse(Play.Text("coinEarnTextClear")), pickups + 1, pickups + 3);
 		Assert.InRange(PlayerPrefs.GetInt("Coin"), 5 * 4 + 20, 5 * 6 + 20);
 		Assert.Equal(5, PlayerPrefs.GetInt("HospitalLevel"));
@@ -445,17 +405,17 @@ public class LevelTests
 	[Fact]
 	public void PauseFreezesTheLevelResumeGoesOnReplayRestartsAndGoMapLeaves()
 	{
-		PoliceMan policeman = Level("MapStreet1");
+		PoliceMan policeman = Play.Level("MapStreet1");
 		Transform zombie = Play.Find<Zoombie>().transform;
 		Vector3 zombieAt = zombie.position;
 		Play.Do("UIManager.ShowPause", "CFInput.SetAxis Horizontal 1", "wait 1");
-		Assert.True(UI.pauseObj.activeSelf);
+		Assert.True(Play.UI.pauseObj.activeSelf);
 		Assert.Null(Play.Obj("CF-Stick-And-4-Buttons"));
 		Assert.Equal(0f, policeman.transform.position.x);
 		Assert.Equal(zombieAt, zombie.position);
 
 		Play.Do("UIManager.Resume", "wait 1", "CFInput.SetAxis Horizontal 0");
-		Assert.False(UI.pauseObj.activeSelf);
+		Assert.False(Play.UI.pauseObj.activeSelf);
 		Assert.NotNull(Play.Obj("CF-Stick-And-4-Buttons"));
 		Assert.True(policeman.transform.position.x > 2.5f);
 		Assert.NotEqual(zombieAt, zombie.position);
@@ -473,7 +433,7 @@ public class LevelTests
 	[Fact]
 	public void ReachingTheSectionsEndMovesTheSectionBehindAheadWithItsCratesBack()
 	{
-		PoliceMan policeman = Level("MapStreet1", "ItemEquip0", 6, "ItemTotal5", 1, "ItemEquip1", 4, "ItemTotal3", 1);
+		PoliceMan policeman = Play.Level("MapStreet1", "ItemEquip0", 6, "ItemTotal5", 1, "ItemEquip1", 4, "ItemTotal3", 1);
 		GameObject crate = Play.Obj("items0");
 		for (int i = 0; i < 4; i++)
 			Play.Do("wait 0.5", "CFInput.Press Fire1");
@@ -482,9 +442,9 @@ public class LevelTests
 
 		Transform section1 = Play.Obj("Section1").transform;
 		Play.Do("UIManager.UseItem 0", "UIManager.UseItem 1", "CFInput.SetAxis Horizontal 1");
-		WaitFor(() => policeman.transform.position.x > 44f, 10f);
+		Play.WaitFor(() => policeman.transform.position.x > 44f, 10f);
 		Assert.Equal(0f, section1.position.x);
-		WaitFor(() => section1.position.x > 0f, 1f);
+		Play.WaitFor(() => section1.position.x > 0f, 1f);
 		Assert.Equal(94.4f, section1.position.x, 3);
 		Assert.InRange(policeman.transform.position.x, 45.5f, 46.5f);
 		Assert.True(crate.activeSelf);
