@@ -94,8 +94,6 @@ namespace UnityEngine
 
 		public GameObject(string name) : this(name, true) { }
 
-		public GameObject() : this("New Game Object") { }
-
 		internal GameObject(string name, bool register)
 		{
 			this.name = name;
@@ -107,7 +105,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return ownTransform; } }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return active; } }
 
 		public bool activeInHierarchy
