@@ -47,8 +47,10 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject go in sceneObjects.ToArray())
-				Kill(go);
-			sceneObjects.Clear();
+			{
+				if (ReferenceEquals(go.transform.parent, null))
+					Kill(go);
+			}
 			coroutines.Clear();
 			destroyQueue.Clear();
 			touching.Clear();
@@ -72,7 +74,7 @@ namespace UnityEngine
 			}
 			foreach (GameObject go in sceneObjects.ToArray())
 			{
-				if (!go.transform.Root().gameObject.persistent)
+				if (ReferenceEquals(go.transform.parent, null) && !go.persistent)
 					Kill(go);
 			}
 			loadedLevel = name;
@@ -151,11 +153,11 @@ namespace UnityEngine
 					if (!script.started)
 					{
 						script.started = true;
-						Send(script, "Start");
+						Invoke(script, "Start");
 						if (!Live(script))
 							continue;
 					}
-					Send(script, message);
+					Invoke(script, message);
 				}
 			}
 		}
@@ -166,9 +168,9 @@ namespace UnityEngine
 			if (script == null || script.awoken)
 				return;
 			script.awoken = true;
-			Send(script, "Awake");
+			Invoke(script, "Awake");
 			if (script.enabled && script.gameObject.activeInHierarchy)
-				Send(script, "OnEnable");
+				Invoke(script, "OnEnable");
 		}
 
 		static IEnumerable<GameObject> ActiveParts(GameObject go)
@@ -199,7 +201,7 @@ namespace UnityEngine
 						if (!script.awoken)
 							Wake(script);
 						else if (script.enabled)
-							Send(script, "OnEnable");
+							Invoke(script, "OnEnable");
 					}
 					else
 					{
@@ -209,7 +211,7 @@ namespace UnityEngine
 								co.done = true;
 						}
 						if (script.awoken && script.enabled)
-							Send(script, "OnDisable");
+							Invoke(script, "OnDisable");
 					}
 				}
 			}
@@ -242,11 +244,6 @@ namespace UnityEngine
 				Console.Error.WriteLine(e.InnerException);
 				return null;
 			}
-		}
-
-		internal static void Send(MonoBehaviour script, string name)
-		{
-			Invoke(script, name);
 		}
 
 		static void SendTrigger(Collider to, string name, Collider other)
@@ -447,7 +444,7 @@ namespace UnityEngine
 					foreach (Component c in go.components.ToArray())
 					{
 						if (c is MonoBehaviour)
-							Send((MonoBehaviour)c, "OnBecameInvisible");
+							Invoke((MonoBehaviour)c, "OnBecameInvisible");
 					}
 				}
 				visible[renderer] = inView;

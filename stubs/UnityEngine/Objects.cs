@@ -222,7 +222,7 @@ namespace UnityEngine
 				isEnabled = value;
 				MonoBehaviour script = this as MonoBehaviour;
 				if (script != null && script.awoken && owner.activeInHierarchy)
-					Host.Send(script, value ? "OnEnable" : "OnDisable");
+					Host.Invoke(script, value ? "OnEnable" : "OnDisable");
 			}
 		}
 	}
