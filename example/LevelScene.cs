@@ -319,6 +319,7 @@ public static class LevelScene
 	static void BuildBoss(string area, ZoombieGenerate generate, GameObject coinItem, GameObject damageBlood)
 	{
 		GameObject go = global::Build.Obj("Boss", null, 7f, GroundY, GroundY);
+		go.tag = "Zoombie";
 		go.transform.localScale = new Vector3(1.5f, 1.5f, 1f);
 		global::Build.Box(go, 1f, 1.6f, 1f);
 		AudioSource audio = go.AddComponent<AudioSource>();

@@ -72,10 +72,13 @@ public static class MapScene
 		shop.audioShop.playOnAwake = false;
 		shop.clickUIClip = global::Build.Clip("Sounds/Sound/ui-click128");
 
+		// One wallet in the shop's header, shown by both the weapon and the item tab.
+		Text coins = global::Build.Text("coinsTotal", shopObj);
+		Text gems = global::Build.Text("gemsTotal", shopObj);
 		shop.CharacterObj = global::Build.Off(global::Build.Obj("CharacterObj", shopObj));
-		shop.WeaponObj = BuildWeapon(shopObj).gameObject;
+		shop.WeaponObj = BuildWeapon(shopObj, coins, gems).gameObject;
 		shop.BuyCoinObj = global::Build.Off(global::Build.Obj("BuyCoinObj", shopObj));
-		shop.ItemObj = BuildItemShop(shopObj).gameObject;
+		shop.ItemObj = BuildItemShop(shopObj, coins, gems).gameObject;
 		return shop;
 	}
 
@@ -86,7 +89,7 @@ public static class MapScene
 		return bar;
 	}
 
-	static Weapon BuildWeapon(GameObject shopObj)
+	static Weapon BuildWeapon(GameObject shopObj, Text coins, Text gems)
 	{
 		GameObject weaponObj = global::Build.Off(global::Build.Obj("WeaponObj", shopObj));
 		Weapon weapon = weaponObj.AddComponent<Weapon>();
@@ -104,8 +107,8 @@ public static class MapScene
 		weapon.CRit = Bar("CRit", weaponObj);
 
 		weapon.bulletTotal = global::Build.Text("bulletTotal", weaponObj);
-		weapon.coinsTotal = global::Build.Text("coinsTotal", weaponObj);
-		weapon.gemsTotal = global::Build.Text("gemsTotal", weaponObj);
+		weapon.coinsTotal = coins;
+		weapon.gemsTotal = gems;
 
 		weapon.buy = global::Build.Image("buy", weaponObj).gameObject;
 		weapon.sell = global::Build.Image("sell", weaponObj).gameObject;
@@ -114,7 +117,7 @@ public static class MapScene
 		return weapon;
 	}
 
-	static ItemShop BuildItemShop(GameObject shopObj)
+	static ItemShop BuildItemShop(GameObject shopObj, Text coins, Text gems)
 	{
 		GameObject itemObj = global::Build.Off(global::Build.Obj("ItemObj", shopObj));
 		ItemShop items = itemObj.AddComponent<ItemShop>();
@@ -122,8 +125,8 @@ public static class MapScene
 		items.detail = global::Build.Text("detail", itemObj);
 		items.name = global::Build.Text("name", itemObj);
 		items.ownTotal = global::Build.Text("ownTotal", itemObj);
-		items.coinText = global::Build.Text("coinText", itemObj);
-		items.gemText = global::Build.Text("gemText", itemObj);
+		items.coinText = coins;
+		items.gemText = gems;
 
 		items.sell = global::Build.Image("sell", itemObj).gameObject;
 		items.buy = global::Build.Image("buy", itemObj).gameObject;

@@ -259,6 +259,7 @@ public class UIManager : MonoBehaviour {
   			gems -= 5;
 
   			PlayerPrefs.SetInt("Gem", gems);
+  			SetCoinAndGems();
   			saveMe.SetActive(false);
   			Time.timeScale = 1;
 

@@ -31,6 +31,7 @@ public class LevelRuleTests
 		Assert.True(Play.UI.saveMeWithGem.activeSelf);
 		Play.Do("UIManager.StartReborn");
 		Assert.Equal(4, PlayerPrefs.GetInt("Gem"));
+		Assert.Equal("4", Play.Text("gemsTotal"));
 		Assert.False(Play.UI.saveMe.activeSelf);
 		Assert.Equal(1f, Time.timeScale);
 

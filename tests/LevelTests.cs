@@ -335,6 +335,26 @@ public class LevelTests
 		Assert.Equal(0.8f, policeman.lifeProgressBar.value, 3);
 	}
 
+	[Fact]
+	public void BulletsStopAtTheBossAndRocketsExplodeThere()
+	{
+		PoliceMan policeman = Play.Level("MapStreetBoss", "StreetLevel", 3, "Equip1", 6);
+		FiringBoss boss = Play.Find<FiringBoss>();
+		ItemLevel crateBehind = Play.Find<ItemLevel>();
+		Play.Do("wait 1", "CFInput.Press Fire1", "CFInput.Release Fire1", "wait 0.5");
+		Assert.Empty(Play.All("Bullet"));
+		Assert.False(crateBehind.lifeBar.gameObject.activeSelf);
+		float life = boss.life;
+		Assert.True(life < 1f);
+
+		Play.Do("CFInput.Press SwapWeapon", "wait 1", "CFInput.Press Fire1");
+		Play.WaitFor(() => Play.All("bomb").Count > 0, 1f);
+		GameObject bomb = Assert.Single(Play.All("bomb"));
+		Assert.InRange(bomb.transform.position.x, policeman.transform.position.x + 1f, boss.transform.position.x);
+		Play.Do("wait 0.1");
+		Assert.Equal(life - 0.05f, boss.life, 3);
+	}
+
 	// Steps until the boss's life bar falls to the mark; the zombies that came in that step.
 	static List<GameObject> SummonedAt(Image bar, float mark)
 	{
@@ -350,7 +370,7 @@ public class LevelTests
 	[Fact]
 	public void BossSummonsZombiesAt70And40PercentDiesOnceAndDropsAGiftAndDiamonds()
 	{
-		Play.Level(4, "MapStreetBoss", "StreetLevel", 3, "Equip1", 8, "ItemEquip0", 4, "ItemTotal3", 1);
+		Play.Level(3, "MapStreetBoss", "StreetLevel", 3, "Equip1", 8, "ItemEquip0", 4, "ItemTotal3", 1);
 		FiringBoss boss = Play.Find<FiringBoss>();
 		Play.Do("UIManager.UseItem 0", "CFInput.Press SwapWeapon", "CFInput.Press Fire1");
 		foreach (float mark in new[] { 0.7f, 0.4f })

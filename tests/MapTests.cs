@@ -62,6 +62,38 @@ public class MapTests
 		Assert.Equal(4, PlayerPrefs.GetInt("ReceivedRewardDay"));
 	}
 
+	// The saved file is all there is after a restart: the Map and a level started directly read it.
+	[Fact]
+	public void ReturningPlayerKeepsWalletStreakAreaAndItemSlot()
+	{
+		Play.Fresh();
+		PlayerPrefs.SetInt("StartGame", 1);
+		PlayerPrefs.SetInt("NewData", 1);
+		PlayerPrefs.SetInt("Coin", 2750);
+		PlayerPrefs.SetInt("Gem", 42);
+		PlayerPrefs.SetInt("TimeLife", Now() - 3 * 86400);
+		PlayerPrefs.SetInt("ReceivedRewardDay", 3);
+		PlayerPrefs.SetInt("CurrentRewardDay", 2);
+		PlayerPrefs.SetInt("StreetLevel", 1);
+		PlayerPrefs.SetInt("ItemEquip0", 2);
+		PlayerPrefs.SetInt("ItemTotal1", 3);
+		PlayerPrefs.SetString("LevelMode", "Street");
+		PlayerPrefs.Save();
+		Host.Reset();
+		Play.Load("Map");
+		Map map = Play.Find<Map>();
+		Assert.Equal("2750", map.coinText.text);
+		Assert.Equal("42", map.gemsText.text);
+		Assert.Equal("3", map.day.text);
+		Assert.Equal("quest0", map.btnStreet.sprite.name);
+
+		Host.Reset();
+		Play.Load("MapStreet1");
+		Assert.Equal("42", Play.Text("gemsTotal"));
+		Assert.Equal("3", Play.Text("itemTotal0"));
+		Assert.Equal(2, PlayerPrefs.GetInt("ItemEquip0"));
+	}
+
 	[Fact]
 	public void BadgesCountRewardsSpinsAndVideo()
 	{

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -8,12 +9,13 @@ public class OtherTests
 	[Theory]
 	[InlineData(true)]
 	[InlineData(false)]
-	public void TapPlaysClickOnlyWithSoundOn(bool on)
+	public void ClipsPlayAndPrintOnlyWithSoundOn(bool on)
 	{
 		Play.Start("Map");
 		SoundsManager.Instance.EnableSound = on;
 		SoundsManager.Instance.EnableMusic = on;
-		Play.Do("Map.ShowSpin", "SpinManager.RunSpin1 0");
+		string printed = Play.Do("Map.ShowSpin", "SpinManager.RunSpin1 0");
+		Assert.Equal(on ? new[] { "[sound] Sounds/Sound/ui-click128", "[sound] Sounds/Sound/ui-click128", "[sound] Sounds/Sound/slot-machine-spin-start" } : new string[0], Sounds(printed));
 		SpinManager spin = Play.Find<SpinManager>();
 		AudioSource source = SoundsManager.Instance.audioSource;
 		Assert.Equal(on, source.isPlaying);
@@ -24,6 +26,18 @@ public class OtherTests
 		Assert.Equal(on ? "Sounds/Sound/slot-machine-win" : null, spin.slot01AudioSource.clip?.name);
 		Play.Do("SpinManager.Back");
 		Assert.Equal(on ? "Sounds/Sound/ui-click-back128" : null, source.clip?.name);
+
+		Play.Level("MapStreet1");
+		SoundsManager.Instance.EnableSound = on;
+		printed = Play.Do("wait 0.5", "CFInput.Press Fire1", "CFInput.Release Fire1", "CFInput.SetAxis Horizontal 1", "wait 2");
+		Assert.Equal(on, Sounds(printed).Contains("[sound] Sounds/Sound/gunshot-pistol"));
+		Assert.Equal(on, Sounds(printed).Contains("[sound] Sounds/Sound/coin-collect volume 0.7"));
+		Assert.Equal(on, Sounds(printed).Length > 0);
+	}
+
+	static string[] Sounds(string printed)
+	{
+		return Regex.Matches(printed, @"^\[sound\] .*?(?=\r?$)", RegexOptions.Multiline).Select(m => m.Value).ToArray();
 	}
 
 	[Fact]

@@ -125,6 +125,8 @@ public class ShopTests
 		Wallet(500, 10);
 		Play.Do("Map.ShowShop", "Shop.OpenItem", "ItemShop.FocusItem 1");
 		ItemShop items = Play.Find<ItemShop>();
+		Assert.Equal("500", items.coinText.text);
+		Assert.Equal("10", items.gemText.text);
 		Assert.Equal("power potition II", items.name.text);
 		Assert.Contains("100%", items.detail.text);
 		Assert.Equal("0", items.ownTotal.text);

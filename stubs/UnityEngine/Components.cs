@@ -1,4 +1,7 @@
 // Stand-in for the Unity engine's built-in components: colliders, rigidbody, renderers, camera, animator, sound.
+using System;
+using System.Globalization;
+
 namespace UnityEngine
 {
 	public class Collider : Behaviour
@@ -85,10 +88,13 @@ namespace UnityEngine
 		bool playing;
 		float startedAt;
 
+		// No speaker here: the clip is printed, with its volume when not 1 and whether it loops.
 		public void Play()
 		{
 			playing = true;
 			startedAt = Time.realtimeSinceStartup;
+			if (clip != null)
+				Console.WriteLine("[sound] " + clip.name + (volume != 1f ? " volume " + volume.ToString(CultureInfo.InvariantCulture) : "") + (loop ? " loop" : ""));
 		}
 
 		public void Stop()

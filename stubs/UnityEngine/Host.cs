@@ -43,7 +43,7 @@ namespace UnityEngine
 			return go;
 		}
 
-		// Clears the engine: every object, even those kept between scenes, the clock and the inputs.
+		// Clears the engine as a restart does: every object, even those kept between scenes, the clock, the inputs and unsaved PlayerPrefs.
 		public static void Reset()
 		{
 			foreach (GameObject go in sceneObjects.ToArray())
@@ -58,6 +58,7 @@ namespace UnityEngine
 			pendingLevel = null;
 			loadedLevel = string.Empty;
 			Time.Reset();
+			PlayerPrefs.Reset();
 			CFInput.Reset();
 			Facebook.FB.Reset();
 			Parse.ParsePush.Reset();

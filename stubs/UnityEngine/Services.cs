@@ -51,7 +51,7 @@ namespace UnityEngine
 		public static int GetInt(string key, int defaultValue)
 		{
 			string value;
-			if (whole.Contains(key) && Values.TryGetValue(key, out value))
+			if (Values.TryGetValue(key, out value) && whole.Contains(key))
 				return int.Parse(value);
 			return defaultValue;
 		}
@@ -67,7 +67,7 @@ namespace UnityEngine
 		public static string GetString(string key, string defaultValue)
 		{
 			string value;
-			if (!whole.Contains(key) && Values.TryGetValue(key, out value))
+			if (Values.TryGetValue(key, out value) && !whole.Contains(key))
 				return value;
 			return defaultValue;
 		}
@@ -90,6 +90,13 @@ namespace UnityEngine
 			foreach (KeyValuePair<string, string> entry in Values)
 				lines.Add((whole.Contains(entry.Key) ? "int" : "string") + "\t" + entry.Key + "\t" + Escape(entry.Value));
 			File.WriteAllLines(FilePath, lines);
+		}
+
+		// Unsaved values are lost, as when the game is closed; the file is read again at the next Get or Set.
+		internal static void Reset()
+		{
+			values = null;
+			whole.Clear();
 		}
 
 		// For the host: every key with its value.
