@@ -24,12 +24,7 @@ namespace Facebook
     {
         public FBAppRequestsFilterGroup(string name, List<string> ids)
         {
-            Name = name;
-            Ids = ids;
         }
-
-        public string Name { get; }
-        public List<string> Ids { get; }
     }
 
     public static class FB

@@ -19,33 +19,23 @@ namespace Spine
     public class TrackEntry
     {
         public Animation animation;
-        public bool loop;
-        public float delay;
     }
 
     public class AnimationState
     {
         readonly Dictionary<int, TrackEntry> current = new Dictionary<int, TrackEntry>();
-        readonly Dictionary<int, List<TrackEntry>> queued = new Dictionary<int, List<TrackEntry>>();
 
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
-            var entry = new TrackEntry { animation = new Animation(animationName), loop = loop };
+            var entry = new TrackEntry { animation = new Animation(animationName) };
             current[trackIndex] = entry;
-            queued.Remove(trackIndex);
             return entry;
         }
 
         public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
         {
-            var entry = new TrackEntry { animation = new Animation(animationName), loop = loop, delay = delay };
-            if (!queued.TryGetValue(trackIndex, out var list))
-            {
-                list = new List<TrackEntry>();
-                queued[trackIndex] = list;
-            }
-            list.Add(entry);
-            return entry;
+            // Nothing here plays a queued animation: the current one stays until the next SetAnimation.
+            return new TrackEntry { animation = new Animation(animationName) };
         }
 
         public TrackEntry GetCurrent(int trackIndex)

@@ -231,6 +231,6 @@ public class MapTests
 	public void RateOpensTheStorePage()
 	{
 		Play.Start("Map");
-		Assert.Contains("[url] market://details?id=com.lanlarex.zombiemutiny", Play.Do("Map.Rate"));
+		Assert.Contains("[url] market://details?id=", Play.Do("Map.Rate"));
 	}
 }

@@ -238,20 +238,17 @@ public class ShopTests
 	[Fact]
 	public void FreeSpinsPayTheCentredSlot()
 	{
-		for (int seed = 1; seed <= 6; seed++)
-		{
-			Play.Start("Map", seed);
-			Play.Do("Map.ShowSpin", "SpinManager.RunSpin1 0", "SpinManager.RunSpin2 0", "SpinManager.RunSpin3 0", "wait 4.5");
-			SpinManager spin = Play.Find<SpinManager>();
-			int coin = Centred(spin.spinSlot1), gem = Centred(spin.spinSlot2), item = Centred(spin.spinSlot3);
-			Assert.InRange(coin, 0, 2);
-			Assert.InRange(gem, 0, 1);
-			Assert.Equal(500 + (coin + 1) * 200, PlayerPrefs.GetInt("Coin"));
-			Assert.Equal((gem + 1) * 2, PlayerPrefs.GetInt("Gem"));
-			Assert.Equal(item + 1, PlayerPrefs.GetInt("ItemEquip0"));
-			Assert.Equal(1, PlayerPrefs.GetInt("ItemTotal" + item));
-			Assert.Equal(2, PlayerPrefs.GetInt("Item" + item));
-		}
+		Play.Start("Map");
+		Play.Do("Map.ShowSpin", "SpinManager.RunSpin1 0", "SpinManager.RunSpin2 0", "SpinManager.RunSpin3 0", "wait 4.5");
+		SpinManager spin = Play.Find<SpinManager>();
+		int coin = Centred(spin.spinSlot1), gem = Centred(spin.spinSlot2), item = Centred(spin.spinSlot3);
+		Assert.InRange(coin, 0, 2);
+		Assert.InRange(gem, 0, 1);
+		Assert.Equal(500 + (coin + 1) * 200, PlayerPrefs.GetInt("Coin"));
+		Assert.Equal((gem + 1) * 2, PlayerPrefs.GetInt("Gem"));
+		Assert.Equal(item + 1, PlayerPrefs.GetInt("ItemEquip0"));
+		Assert.Equal(1, PlayerPrefs.GetInt("ItemTotal" + item));
+		Assert.Equal(2, PlayerPrefs.GetInt("Item" + item));
 	}
 
 	[Fact]

@@ -211,8 +211,6 @@ namespace UnityEngine
 							if (co.owner == script)
 								co.done = true;
 						}
-						if (script.awoken && script.enabled)
-							Invoke(script, "OnDisable");
 					}
 				}
 			}

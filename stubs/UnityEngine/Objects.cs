@@ -32,7 +32,6 @@ namespace UnityEngine
 		}
 
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public static implicit operator bool(Object o) { return !IsNull(o); }
 		public override bool Equals(object other) { return ReferenceEquals(this, other); }
 		public override int GetHashCode() { return id; }
 		public override string ToString() { return name; }
@@ -198,11 +197,7 @@ namespace UnityEngine
 		public GameObject gameObject { get { return owner; } }
 		public Transform transform { get { return owner.transform; } }
 
-		public string tag
-		{
-			get { return owner.tag; }
-			set { owner.tag = value; }
-		}
+		public string tag { get { return owner.tag; } }
 
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
 		public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
@@ -221,8 +216,8 @@ namespace UnityEngine
 					return;
 				isEnabled = value;
 				MonoBehaviour script = this as MonoBehaviour;
-				if (script != null && script.awoken && owner.activeInHierarchy)
-					Host.Invoke(script, value ? "OnEnable" : "OnDisable");
+				if (value && script != null && script.awoken && owner.activeInHierarchy)
+					Host.Invoke(script, "OnEnable");
 			}
 		}
 	}
@@ -369,8 +364,6 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)]
 	public class HeaderAttribute : Attribute
 	{
-		public readonly string header;
-
-		public HeaderAttribute(string header) { this.header = header; }
+		public HeaderAttribute(string header) { }
 	}
 }
