@@ -29,10 +29,10 @@ public class OtherTests
 
 		Play.Level("MapStreet1");
 		SoundsManager.Instance.EnableSound = on;
-		printed = Play.Do("wait 0.5", "CFInput.Press Fire1", "CFInput.Release Fire1", "CFInput.SetAxis Horizontal 1", "wait 2");
-		Assert.Equal(on, Sounds(printed).Contains("[sound] Sounds/Sound/gunshot-pistol"));
-		Assert.Equal(on, Sounds(printed).Contains("[sound] Sounds/Sound/coin-collect volume 0.7"));
-		Assert.Equal(on, Sounds(printed).Length > 0);
+		string[] sounds = Sounds(Play.Do("wait 0.5", "CFInput.Press Fire1", "CFInput.Release Fire1", "CFInput.SetAxis Horizontal 1", "wait 2"));
+		Assert.Equal(on, sounds.Contains("[sound] Sounds/Sound/gunshot-pistol"));
+		Assert.Equal(on, sounds.Contains("[sound] Sounds/Sound/coin-collect volume 0.7"));
+		Assert.Equal(on, sounds.Length > 0);
 	}
 
 	static string[] Sounds(string printed)
