@@ -457,13 +457,12 @@ public class BladingBoss : MonoBehaviour
         if (OnFinishDie != null)
             OnFinishDie();
 
-        // gift must not be empty. The chosen index also sets how many diamonds drop: index 2 gives
-        // two diamonds.
+        // gift must not be empty. Three or four diamonds drop beside the gift.
         int randomItem = Random.Range(0, gift.Length);
         int randomGem = Random.Range(3, 5);
         Instantiate(gift[randomItem], transform.position, transform.rotation);
 
-        for (int i = 0; i < randomItem; i++)
+        for (int i = 0; i < randomGem; i++)
         {
             //Gen random position
             float randomX = Random.Range(-0.7f, 0.7f);

@@ -87,6 +87,7 @@ public class ItemLevel : MonoBehaviour
             yield return new WaitForSeconds(0.01f);
             i += 1;
         }
+        this.box.transform.localScale = new Vector3(1, 1, 1);
     }
 
     /// <summary>

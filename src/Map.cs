@@ -937,11 +937,14 @@ public class Map : MonoBehaviour
 
             var deserializedJSON = Json.Deserialize(result.Text) as IDictionary;
             var id = deserializedJSON["to"].ToString();
-            // Only the first chosen friend is recorded, however many were invited; an id already
-            // stored is skipped so the count never holds duplicates.
-            if (!CheckInvitedId(friends.ElementAt(0).ToString()))
+            // Each chosen friend is recorded; an id already stored is skipped so the count never
+            // holds duplicates.
+            foreach (object friend in friends)
             {
-                AddFriendID(friends.ElementAt(0).ToString());
+                if (!CheckInvitedId(friend.ToString()))
+                {
+                    AddFriendID(friend.ToString());
+                }
             }
 
             SetPercentFriend();
@@ -1000,9 +1003,9 @@ public class Map : MonoBehaviour
         percentFriendTotal[1].text = Mathf.CeilToInt((float)total / 20 * 100).ToString() + " %";
         percentFriendTotal[2].text = Mathf.CeilToInt((float)total / 50 * 100).ToString() + " %";
         percentFriendTotal[3].text = Mathf.CeilToInt((float)total / 100 * 100).ToString() + " %";
-        // Uses == rather than >=, so each payout happens only when the screen is refreshed at that
-        // exact count; each flag stops a second payout.
-        if (total == 10 && PlayerPrefs.GetInt("10Friends") == 0)
+        // A milestone pays once the count reaches it, also when one invite passes it; each flag
+        // stops a second payout.
+        if (total >= 10 && PlayerPrefs.GetInt("10Friends") == 0)
         {
 
             AddGem(10);
@@ -1010,7 +1013,7 @@ public class Map : MonoBehaviour
             PlayerPrefs.SetInt("10Friends", 1);
         }
 
-        if (total == 20 && PlayerPrefs.GetInt("20Friends") == 0)
+        if (total >= 20 && PlayerPrefs.GetInt("20Friends") == 0)
         {
 
             AddGem(20);
@@ -1018,7 +1021,7 @@ public class Map : MonoBehaviour
             PlayerPrefs.SetInt("20Friends", 1);
         }
 
-        if (total == 50 && PlayerPrefs.GetInt("50Friends") == 0)
+        if (total >= 50 && PlayerPrefs.GetInt("50Friends") == 0)
         {
 
             AddGem(50);
@@ -1026,7 +1029,7 @@ public class Map : MonoBehaviour
             PlayerPrefs.SetInt("50Friends", 1);
         }
 
-        if (total == 100 && PlayerPrefs.GetInt("100Friends") == 0)
+        if (total >= 100 && PlayerPrefs.GetInt("100Friends") == 0)
         {
 
             AddGem(100);

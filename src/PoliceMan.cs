@@ -120,6 +120,7 @@ public class PoliceMan : MonoBehaviour {
 		gunInfo = new GunInfo();
 
 		weaponInventory = new List<PLAYER_WEAPON>();		
+		bulletInventory = new List<int>();
 
 		currentGunIndex = 0;
 
@@ -148,8 +149,7 @@ public class PoliceMan : MonoBehaviour {
 
 		gunController.SetCoolDown();
 
-		// bulletInventory must already be filled here; it is a public list, so it may also hold
-		// values from the inspector.
+		// SetWeaponInventory has filled bulletInventory afresh, in step with weaponInventory.
 		uiManager.SetBulletTotal(bulletInventory[currentGunIndex]);
 		uiManager.SetGunIcon(SetWeaponToIndex(currentGun));
 

@@ -14,9 +14,10 @@ public class SpinItem : MonoBehaviour {
 	}
 
 	void FixedUpdate () {
-		// Wraps from y -196 back to 68; the wrap check runs even while stopped.
+		// Wraps from y -196 back by 264 (the strip's 8 items of 33), keeping any overshoot; the wrap
+		// check runs even while stopped.
 		if (transform.localPosition.y <= -196) {
-			transform.localPosition = new Vector3(transform.localPosition.x, 68f, transform.localPosition.z);
+			transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y + 264f, transform.localPosition.z);
 		}
 
 		if (canRun) {

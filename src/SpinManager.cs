@@ -97,7 +97,7 @@ public class SpinManager : MonoBehaviour {
 	public void RunSpin1(int coin)
 	{
 		SoundsManager.Instance.Click ();
-		if(canRunSpin1)
+		if(canRunSpin1 && PlayerPrefs.GetInt ("Coin", 0) >= coin)
 		{
 			canRunSpin1 = false;
 			// A cost of 0 means the free daily spin. It stores the spin time in Unix seconds and
@@ -118,7 +118,6 @@ public class SpinManager : MonoBehaviour {
 				coinSpin1.color = new Color (1f, 1f, 1f, 0.5f);
 				textSpin1.color = new Color (1f, 1f, 1f, 0.5f);
 			}
-			// There is no balance check, so a paid spin can drive Coin negative.
 			if (coin > 0) 
 			{
 				AddCoin (-coin);
@@ -133,7 +132,7 @@ public class SpinManager : MonoBehaviour {
 	public void RunSpin2(int gem)
 	{
 		SoundsManager.Instance.Click ();
-		if(canRunSpin2)
+		if(canRunSpin2 && PlayerPrefs.GetInt ("Gem", 0) >= gem)
 		{
 			canRunSpin2 = false;
 			if (gem == 0) 
@@ -165,7 +164,7 @@ public class SpinManager : MonoBehaviour {
 	public void RunSpin3(int gem)
 	{
 		SoundsManager.Instance.Click ();
-		if(canRunSpin3)
+		if(canRunSpin3 && PlayerPrefs.GetInt ("Gem", 0) >= gem)
 		{
 			canRunSpin3 = false;
 			if (gem == 0) 

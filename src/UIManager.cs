@@ -93,7 +93,7 @@ public class UIManager : MonoBehaviour {
 			else if(timer[i] <= 0 && setTimer[i]) {
 				setTimer[i] = false;
 				itemOverLay[i].fillAmount = 0;
-				timer[i] = 15;
+				timer[i] = timerMax;
 			}
 		}
 	}

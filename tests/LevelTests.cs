@@ -155,6 +155,20 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void AmmunitionSetInTheSceneGivesWayToTheEquippedGuns()
+	{
+		Play.Fresh();
+		PlayerPrefs.SetString("LevelMode", "Street");
+		PlayerPrefs.SetInt("Equip1", 2);
+		Host.LoadScene("MapStreet1");
+		Play.Find<PoliceMan>().bulletInventory.Add(5);
+		Host.Step(Program.Frame);
+		Assert.Equal("60", Play.Text("bulletTotal"));
+		Play.Do("CFInput.Press SwapWeapon");
+		Assert.Equal("150", Play.Text("bulletTotal"));
+	}
+
+	[Fact]
 	public void ZombiesSpawnBothSidesUpToTheCapWalkInHitAndDyingFreeASpawn()
 	{
 		PoliceMan policeman = Play.Level("MapStreet1");
@@ -382,15 +396,26 @@ public class LevelTests
 		Play.WaitFor(() => boss == null, 10f);
 		Assert.Equal(1, PlayerPrefs.GetInt("BossesKilled"));
 		Assert.Single(Play.All("gift2"));
-		Assert.Equal(2, Play.All("BlueDiamond").Count(d => d.transform.position.x < 3f));
+		Assert.Equal(3, Play.All("BlueDiamond").Count(d => d.transform.position.x < 3f));
 		Play.Do("wait 1");
-		Assert.Equal(4, PlayerPrefs.GetInt("Gem"));
+		Assert.Equal(5, PlayerPrefs.GetInt("Gem"));
 		Assert.Equal(7, PlayerPrefs.GetInt("ItemEquip2"));
 		Play.WaitFor(() => Play.UI.levelClear.activeSelf, 3f);
 		Assert.True(Play.UI.levelClear.activeSelf);
 		Assert.Equal(1, PlayerPrefs.GetInt("BossesKilled"));
 		Assert.Equal(80, PlayerPrefs.GetInt("Coin"));
 		Assert.Equal(4, PlayerPrefs.GetInt("StreetLevel"));
+	}
+
+	[Fact]
+	public void TheCemeteryBossDropsItsGiftAndThreeOrFourDiamonds()
+	{
+		Play.Level(4, "MapCemeteryBoss", "CemeteryLevel", 2, "Equip1", 8);
+		BladingBoss boss = Play.Find<BladingBoss>();
+		Play.Do("CFInput.Press SwapWeapon", "CFInput.Press Fire1");
+		Play.WaitFor(() => boss == null, 30f);
+		Assert.Single(Play.All("gift0"));
+		Assert.InRange(Play.All("BlueDiamond").Count, 3, 4);
 	}
 
 	[Fact]

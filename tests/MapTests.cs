@@ -200,7 +200,7 @@ public class MapTests
 	}
 
 	[Fact]
-	public void InviteRecordsFirstFriendAndShowsProgress()
+	public void InviteRecordsEachFriendAndShowsProgress()
 	{
 		Play.Start("Map");
 		Map map = Play.Find<Map>();
@@ -208,8 +208,8 @@ public class MapTests
 		Assert.Contains("[facebook] logged in", printed);
 		Assert.Contains("sent to a,b", printed);
 		Assert.Equal("a", PlayerPrefs.GetString("InvitedId0"));
-		Assert.Equal("", PlayerPrefs.GetString("InvitedId1"));
-		Assert.Equal(new[] { "10 %", "5 %", "2 %", "1 %" }, Array.ConvertAll(map.percentFriendTotal, t => t.text));
+		Assert.Equal("b", PlayerPrefs.GetString("InvitedId1"));
+		Assert.Equal(new[] { "20 %", "10 %", "4 %", "2 %" }, Array.ConvertAll(map.percentFriendTotal, t => t.text));
 	}
 
 	[Fact]
@@ -217,13 +217,15 @@ public class MapTests
 	{
 		Play.Start("Map");
 		Map map = Play.Find<Map>();
-		for (int i = 0; i < 10; i++)
+		for (int i = 0; i < 9; i++)
 			Play.Do("FB.PickFriends f" + i, "Map.CallAppRequestAsFriendSelector");
+		Assert.Equal("0", map.gemsText.text);
+		Play.Do("FB.PickFriends f8,f9,f10", "Map.CallAppRequestAsFriendSelector");
 		Assert.Equal("10", map.gemsText.text);
-		Assert.Equal("100 %", map.percentFriendTotal[0].text);
-		Play.Do("FB.PickFriends f3,new", "Map.CallAppRequestAsFriendSelector", "FB.PickFriends other", "FB.Cancel", "Map.CallAppRequestAsFriendSelector", "Map.ShowInvite");
-		Assert.Equal("", PlayerPrefs.GetString("InvitedId10"));
-		Assert.Equal("100 %", map.percentFriendTotal[0].text);
+		Assert.Equal("110 %", map.percentFriendTotal[0].text);
+		Play.Do("FB.PickFriends f3", "Map.CallAppRequestAsFriendSelector", "FB.PickFriends other", "FB.Cancel", "Map.CallAppRequestAsFriendSelector", "Map.ShowInvite");
+		Assert.Equal("", PlayerPrefs.GetString("InvitedId11"));
+		Assert.Equal("110 %", map.percentFriendTotal[0].text);
 		Assert.Equal(10, PlayerPrefs.GetInt("Gem"));
 	}
 

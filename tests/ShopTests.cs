@@ -201,6 +201,8 @@ public class ShopTests
 		Assert.False(spin.coinSpin1.gameObject.activeSelf);
 		Play.Do("SpinManager.RunSpin1 0", "wait 2", "SpinManager.Back");
 		Assert.True(map.SpinObj.activeSelf);
+		float[] y = spin.spinSlot1.Select(o => o.transform.localPosition.y).OrderBy(v => v).ToArray();
+		Assert.All(y.Skip(1).Zip(y, (above, below) => above - below), gap => Assert.Equal(33f, gap, 2));
 		Assert.False(spin.freeSpin1.gameObject.activeSelf);
 		Assert.True(spin.coinSpin1.gameObject.activeSelf);
 		Assert.Equal("500", spin.coinText.text);
@@ -252,11 +254,13 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void PaidSpinTakesItsCostFirst()
+	public void PaidSpinNeedsAndTakesItsCostFirst()
 	{
 		Play.Start("Map");
 		Play.Do("Map.ShowSpin", "SpinManager.RunSpin1 0", "wait 4.5");
 		int coins = PlayerPrefs.GetInt("Coin");
+		Play.Do("SpinManager.RunSpin1 " + (coins + 1), "wait 4.5");
+		Assert.Equal(coins, PlayerPrefs.GetInt("Coin"));
 		Play.Do("SpinManager.RunSpin1 300");
 		SpinManager spin = Play.Find<SpinManager>();
 		Assert.Equal((coins - 300).ToString(), spin.coinText.text);
