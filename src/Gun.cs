@@ -41,7 +41,7 @@ public class Gun
         return bullet;
     }
 
-    public int GetBulletPrice()
+    public int GetPrice()
     {
         return price;
     }

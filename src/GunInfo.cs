@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Builds the weapon shop's gun list; a gun's position in gunList is its index in the Gun{i} and
-/// Equip PlayerPrefs keys, in Weapon's arrays and in PoliceMan.SetWeaponToIndex.
+/// Equip PlayerPrefs keys, in Weapon's arrays and in PoliceMan.GetIndexByWeapon.
 /// </summary>
 public class GunInfo
 {

@@ -11,12 +11,12 @@ public class ItemInfo
     public ItemInfo()
     {
         itemList = new List<Item>();
-        LoadGun();
+        LoadItem();
     }
     /// <summary>
     /// Load all item info
     /// </summary>
-    public void LoadGun()
+    public void LoadItem()
     {
         // A price above 100 means the item costs coins and a price below 100 means it costs gems,
         // as ItemShop decides; the "\n" breaks set the line wrapping in the detail text.

@@ -254,10 +254,10 @@ public class ItemShop : MonoBehaviour
     /// Set equip icon follow item
     /// </summary>
     /// <param name="equipIndex"></param>
-    /// <param name="gunIndex"></param>
-    public void SetEquip(int equipIndex, int gunIndex)
+    /// <param name="itemIndex"></param>
+    public void SetEquip(int equipIndex, int itemIndex)
     {
-        itemIconEquip[equipIndex].sprite = itemIcon[gunIndex];
+        itemIconEquip[equipIndex].sprite = itemIcon[itemIndex];
     }
     /// <summary>
     /// cancel equip item

@@ -614,11 +614,11 @@ public class Map : MonoBehaviour
 
     void UpdateTips(string level)
     {
-        int chest = PlayerPrefs.GetInt(level);
+        int currentLevel = PlayerPrefs.GetInt(level);
         // Range(0, 3) with int arguments gives 0, 1 or 2, so the bonus tip shows about one time in
         // three on levels 1 and 2.
         int randomBonus = Random.Range(0, 3);
-        var mode = chest % 4;
+        var mode = currentLevel % 4;
         
         switch (mode)
         {

@@ -151,7 +151,7 @@ public class PoliceMan : MonoBehaviour {
 
 		// SetWeaponInventory has filled bulletInventory afresh, in step with weaponInventory.
 		uiManager.SetBulletTotal(bulletInventory[currentGunIndex]);
-		uiManager.SetGunIcon(SetWeaponToIndex(currentGun));
+		uiManager.SetGunIcon(GetIndexByWeapon(currentGun));
 
 		// set up speed and shield
 		shielDelta = 0f;
@@ -724,7 +724,7 @@ public class PoliceMan : MonoBehaviour {
 	/// <summary>
 	/// Returns the UI icon index; it matches the stored Equip codes that GetWeaponByIndex reads.
 	/// </summary>
-	public int SetWeaponToIndex(PLAYER_WEAPON weapon) {
+	public int GetIndexByWeapon(PLAYER_WEAPON weapon) {
 		
 		int index = 0;
 		
@@ -804,7 +804,7 @@ public class PoliceMan : MonoBehaviour {
 		uiManager.SetBulletTotal(bulletInventory[currentGunIndex]);
 		
 		currentGun = weaponInventory[currentGunIndex];
-		uiManager.SetGunIcon(SetWeaponToIndex(currentGun));
+		uiManager.SetGunIcon(GetIndexByWeapon(currentGun));
 
 		// Runs before currentWeapon is updated, so the animation still uses the previous weapon.
 		UpdateSkeletonAnimation();

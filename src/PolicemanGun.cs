@@ -94,12 +94,12 @@ public class PolicemanGun : MonoBehaviour {
     }
 
     /// <summary>
-    /// Damage is the Crit value of the gun at the index SetWeaponToIndex returns. That index must
+    /// Damage is the Crit value of the gun at the index GetIndexByWeapon returns. That index must
     /// fall inside gunList.
     /// </summary>
     private float GetDamage() {
         var damage = 0.0f;
-        int weaponInt = policeman.SetWeaponToIndex(policeman.currentWeapon);
+        int weaponInt = policeman.GetIndexByWeapon(policeman.currentWeapon);
         Gun gun = gunInfo.gunList[weaponInt];
         damage = gun.Crit;
         return damage;

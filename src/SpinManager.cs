@@ -105,8 +105,8 @@ public class SpinManager : MonoBehaviour {
 			if (coin == 0) 
 			{
 				freeSpin1.gameObject.SetActive (false);
-				int elapsedMsec = (int)(System.DateTime.UtcNow - new System.DateTime(1970, 1, 1)).TotalSeconds;
-				PlayerPrefs.SetInt ("TimeSpin1", elapsedMsec);
+				int timeStamp = (int)(System.DateTime.UtcNow - new System.DateTime(1970, 1, 1)).TotalSeconds;
+				PlayerPrefs.SetInt ("TimeSpin1", timeStamp);
 				PlayerPrefs.SetInt ("FirstSpin1", 1);
 
 				coinSpin1.gameObject.SetActive (true);
@@ -138,8 +138,8 @@ public class SpinManager : MonoBehaviour {
 			if (gem == 0) 
 			{
 				freeSpin2.gameObject.SetActive (false);
-				int elapsedMsec = (int)(System.DateTime.UtcNow - new System.DateTime(1970, 1, 1)).TotalSeconds;
-				PlayerPrefs.SetInt ("TimeSpin2", elapsedMsec);
+				int timeStamp = (int)(System.DateTime.UtcNow - new System.DateTime(1970, 1, 1)).TotalSeconds;
+				PlayerPrefs.SetInt ("TimeSpin2", timeStamp);
 				PlayerPrefs.SetInt ("FirstSpin2", 1);
 
 				gemSpin2.gameObject.SetActive (true);
@@ -170,8 +170,8 @@ public class SpinManager : MonoBehaviour {
 			if (gem == 0) 
 			{
 				freeSpin3.gameObject.SetActive (false);
-				int elapsedMsec = (int)(System.DateTime.UtcNow - new System.DateTime(1970, 1, 1)).TotalSeconds;
-				PlayerPrefs.SetInt ("TimeSpin3", elapsedMsec);
+				int timeStamp = (int)(System.DateTime.UtcNow - new System.DateTime(1970, 1, 1)).TotalSeconds;
+				PlayerPrefs.SetInt ("TimeSpin3", timeStamp);
 				PlayerPrefs.SetInt ("FirstSpin3", 1);
 
 				gemSpin3.gameObject.SetActive (true);
@@ -360,7 +360,7 @@ public class SpinManager : MonoBehaviour {
 	/// <summary>
 	/// Reel 3 ignores its argument. Free and paid spins share the full 0–7 range.
 	/// </summary>
-	void GetResult3(int coin)
+	void GetResult3(int gem)
 	{
 		Instantiate(spinEffect, new Vector3(3, 0, 0), transform.rotation);
 		int spinIndex = Random.Range (0, 8);

@@ -170,15 +170,15 @@ public class Weapon : MonoBehaviour {
 		// Guns 1, 6 and 9 are priced in gems and the rest in coins. Without enough funds only the
 		// display refreshes.
 		if(currentGunIndex == 1 || currentGunIndex == 6 || currentGunIndex == 9) {
-			if(myGem >= gunInfo.gunList[currentGunIndex].GetBulletPrice()) {
-				myGem -= gunInfo.gunList[currentGunIndex].GetBulletPrice();
+			if(myGem >= gunInfo.gunList[currentGunIndex].GetPrice()) {
+				myGem -= gunInfo.gunList[currentGunIndex].GetPrice();
 				PlayerPrefs.SetInt("Gem", myGem);
 				PlayerPrefs.SetInt("Gun" + currentGunIndex, 1);
 			}
 		}
 		else {
-			if(myCoin >= gunInfo.gunList[currentGunIndex].GetBulletPrice()) {
-				myCoin -= gunInfo.gunList[currentGunIndex].GetBulletPrice();
+			if(myCoin >= gunInfo.gunList[currentGunIndex].GetPrice()) {
+				myCoin -= gunInfo.gunList[currentGunIndex].GetPrice();
 				PlayerPrefs.SetInt("Coin", myCoin);
 				PlayerPrefs.SetInt("Gun" + currentGunIndex, 1);
 			}
@@ -198,11 +198,11 @@ public class Weapon : MonoBehaviour {
 		if(currentGunIndex == 1 || currentGunIndex == 6 || currentGunIndex == 9) {
 
 			// The refund is half the price, using integer division, so a price of 75 returns 37.
-			myGem += gunInfo.gunList[currentGunIndex].GetBulletPrice()/2;
+			myGem += gunInfo.gunList[currentGunIndex].GetPrice()/2;
 			PlayerPrefs.SetInt("Gem", myGem);
 		}
 		else {
-			myCoin += gunInfo.gunList[currentGunIndex].GetBulletPrice()/2;
+			myCoin += gunInfo.gunList[currentGunIndex].GetPrice()/2;
 			PlayerPrefs.SetInt("Coin", myCoin);
 		}
 		
