@@ -34,7 +34,7 @@ public class Coin : MonoBehaviour
     private void IncreaseCoin()
     {
         //Load total coin
-        int totalCoin = PlayerPrefs.GetInt("Coin"); ;
+        int totalCoin = PlayerPrefs.GetInt("Coin");
 
         //Gen coin increase
         int coinIncrease = Random.Range(4, 7);

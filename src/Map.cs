@@ -933,10 +933,6 @@ public class Map : MonoBehaviour
             }
             
             var friends = (IEnumerable<object>)responseObject["to"];
-           int friendCount = friends.Count();
-
-            var deserializedJSON = Json.Deserialize(result.Text) as IDictionary;
-            var id = deserializedJSON["to"].ToString();
             // Each chosen friend is recorded; an id already stored is skipped so the count never
             // holds duplicates.
             foreach (object friend in friends)

@@ -875,17 +875,17 @@ public class PoliceMan : MonoBehaviour {
 		int slot = 1;
 
 		if (PlayerPrefs.GetInt("Equip1") != 0) {
-			bulletInventory[slot] = bulletInventory[slot] + gunInfo.gunList[PlayerPrefs.GetInt("Equip1")].bullet * 1 / _bullet;
+			bulletInventory[slot] = bulletInventory[slot] + gunInfo.gunList[PlayerPrefs.GetInt("Equip1")].bullet / _bullet;
 			slot++;
 		}
 		
 		if (PlayerPrefs.GetInt("Equip2") != 0) {
-			bulletInventory[slot] = bulletInventory[slot] + gunInfo.gunList[PlayerPrefs.GetInt("Equip2")].bullet * 1 / _bullet;
+			bulletInventory[slot] = bulletInventory[slot] + gunInfo.gunList[PlayerPrefs.GetInt("Equip2")].bullet / _bullet;
 			slot++;
 		}
 		
 		if (PlayerPrefs.GetInt("Equip3") != 0) {
-			bulletInventory[slot] = bulletInventory[slot] + gunInfo.gunList[PlayerPrefs.GetInt("Equip3")].bullet * 1 / _bullet;
+			bulletInventory[slot] = bulletInventory[slot] + gunInfo.gunList[PlayerPrefs.GetInt("Equip3")].bullet / _bullet;
 		}
 
 		uiManager.SetBulletTotal(bulletInventory[currentGunIndex]);

@@ -98,12 +98,9 @@ public class PolicemanGun : MonoBehaviour {
     /// fall inside gunList.
     /// </summary>
     private float GetDamage() {
-        var damage = 0.0f;
         int weaponInt = policeman.GetIndexByWeapon(policeman.currentWeapon);
         Gun gun = gunInfo.gunList[weaponInt];
-        damage = gun.Crit;
-        return damage;
-        
+        return gun.Crit;
     }
 
     private IEnumerator ShowBulletEffect(Vector3 startPoint) {

@@ -15,8 +15,6 @@ public class Utils : MonoBehaviour {
 	/// Always returns an empty string.
 	/// </summary>
 	public static string GetNameGunByIndex() {
-		string gun = string.Empty;
-
-		return gun;
+		return string.Empty;
 	}
 }

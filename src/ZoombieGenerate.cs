@@ -26,9 +26,7 @@ public class ZoombieGenerate : MonoBehaviour {
 		currentTimeWaiting = timeWaiting;
 		ZoombieTotal = 0;
 
-    string levelMode = string.Empty;
-
-    levelMode = PlayerPrefs.GetString("LevelMode");
+    string levelMode = PlayerPrefs.GetString("LevelMode");
 
     // Levels with an even remainder modulo 4 use variant 0, and odd ones use variant 1. Level 5
     // gives 1, so variant 1. The knife zombie is variant 0 in both cases.
