@@ -9,8 +9,7 @@ using UnityEngine.UI;
 public class SpinManager : MonoBehaviour {
 
 	/// <summary>
-	/// Speeds are static, presumably read by SpinItem, so they are shared by every SpinManager
-	/// instance.
+	/// Speeds are static, read by SpinItem, so they are shared by every SpinManager instance.
 	/// </summary>
 	public static float speed1, speed2, speed3;
 	public Image freeSpin1, freeSpin2, freeSpin3;

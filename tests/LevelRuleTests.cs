@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules the level jobs rest on: shield damage, revive costs, item slots, reloads, the goals
+/// The rules a level rests on: shield damage, revive costs, item slots, reloads, the goals
 /// and the clear bonus.
 /// </summary>
 public class LevelRuleTests

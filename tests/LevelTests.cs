@@ -5,8 +5,8 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The level jobs 14-24: moving, shooting, zombies, pickups, items, revive, boss, clear, pause and
-/// the endless map, played as the player does.
+/// A level played as the player does: moving, shooting, zombies, pickups, items, revive, boss,
+/// clear, pause and the endless map.
 /// </summary>
 public class LevelTests
 {
